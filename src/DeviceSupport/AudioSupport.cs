@@ -59,22 +59,22 @@ namespace DeviceSupport
 		{
 			bool is_vendor = false;
 
-			StringMapIterator found = ( (MapBase)vendor_id_map ).find( apo_reg_path );
+			StringMapIterator found = vendor_id_map.find( apo_reg_path );
 			StringMapIterator map_end = new StringMapIterator();
-			map_end._Mynode = ( (MapBase)vendor_id_map )._Myhead;
+			map_end._Mynode = vendor_id_map._Myhead;
 			// An unknown path gets an empty entry, so the store at the end always has a map to
 			// index.
 			if ( !found.equal_to( ref map_end ) ) {
 				VendorIdEntry entry = found._Mynode._Value.second;
-				VendorIdSetIterator cached = ( (VendorIdSet)entry ).find( vendor_id );
+				VendorIdSetIterator cached = entry.find( vendor_id );
 				VendorIdSetIterator entry_end = new VendorIdSetIterator();
-				entry_end._Mynode = ( (VendorIdSet)entry )._Myhead;
+				entry_end._Mynode = entry._Myhead;
 				// A cached hit, true or false, returns without touching the registry.
 				if ( !cached.equal_to( ref entry_end ) )
 					return cached._Mynode._Value.second;
 			}
 			else {
-				( (StringKeyMap)vendor_id_map )[apo_reg_path] = new VendorIdEntry();
+				vendor_id_map[apo_reg_path] = new VendorIdEntry();
 			}
 
 			RegistryKey render_key = Registry.LocalMachine.OpenSubKey( "Software\\Microsoft\\Windows\\CurrentVersion\\MMDevices\\Audio\\Render", RegistryKeyPermissionCheck.ReadSubTree, RegistryRights.QueryValues | RegistryRights.EnumerateSubKeys );
@@ -103,7 +103,7 @@ namespace DeviceSupport
 				render_key.Close();
 			}
 
-			( (VendorIdMap)( (StringKeyMap)vendor_id_map )[apo_reg_path] )[vendor_id] = is_vendor;
+			vendor_id_map[apo_reg_path][vendor_id] = is_vendor;
 			return is_vendor;
 		}
 		//---------------------------------------------------------------------------
@@ -112,7 +112,7 @@ namespace DeviceSupport
 		{
 			// Nulling the map makes a second Dispose do nothing.
 			if ( vendor_id_map != null ) {
-				( (IDisposable)vendor_id_map ).Dispose();
+				vendor_id_map.Dispose();
 				vendor_id_map = null;
 			}
 		}
