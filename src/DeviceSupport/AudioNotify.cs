@@ -56,15 +56,12 @@ namespace DeviceSupport
 		/// </summary>
 		private static void sRegNotifyThread( object obj )
 		{
-			AudioNotify ptr = ( AudioNotify )obj;
-			ptr.RegNotifyThread();
+			( ( AudioNotify )obj ).RegNotifyThread();
 		}
 
 		private static void sHeadsetNotifyThread( object obj )
 		{
-			AudioNotify ptr = ( AudioNotify )obj;
-
-			ptr.HeadsetNotifyThread();
+			( ( AudioNotify )obj ).HeadsetNotifyThread();
 		}
 		//---------------------------------------------------------------------------
 
