@@ -6,7 +6,7 @@ namespace cliext
     /// </summary>
     internal class input_iterator_tag
     {
-        public input_iterator_tag(input_iterator_tag A_0)
+        public input_iterator_tag(input_iterator_tag _Right)
         {
         }
 
@@ -17,7 +17,7 @@ namespace cliext
 
     internal class output_iterator_tag
     {
-        public output_iterator_tag(output_iterator_tag A_0)
+        public output_iterator_tag(output_iterator_tag _Right)
         {
         }
 
@@ -28,7 +28,7 @@ namespace cliext
 
     internal class _Int_iterator_tag
     {
-        public _Int_iterator_tag(_Int_iterator_tag A_0)
+        public _Int_iterator_tag(_Int_iterator_tag _Right)
         {
         }
 
